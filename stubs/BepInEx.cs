@@ -86,7 +86,10 @@ namespace BepInEx.Configuration
                 if (line.StartsWith("[") && line.EndsWith("]"))
                     section = line.Substring(1, line.Length - 2);
                 else if (!line.StartsWith("#") && line.Contains("="))
-                    fileValues[(section, line.Substring(0, line.IndexOf('=')).Trim())] = line.Substring(line.IndexOf('=') + 1).Trim();
+                {
+                    string[] keyAndValue = line.Split(new[] { '=' }, 2);
+                    fileValues[(section, keyAndValue[0].Trim())] = keyAndValue[1].Trim();
+                }
             }
         }
 
