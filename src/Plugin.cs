@@ -6,6 +6,7 @@ using LethalLib.Modules;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
@@ -320,10 +321,9 @@ namespace HSRCatExtraLIB
                }
 
 
-                // this item's cost is a bit unreliable
-                // you can also use the int property in SyncedBindingExtensions.BindSyncedEntry
-                // to sync the item cost to the host
-                Items.RegisterShopItem(item, null, null, infoTerminalNode, Mathf.FloorToInt(UnityEngine.Random.Range(100, 150)));
+                // The price, from 100 to 149, comes from the item's name, so every player's game
+                // sets the same one for the same item.
+                Items.RegisterShopItem(item, null, null, infoTerminalNode, 100 + item.itemName.Sum(c => c) % 50);
             }
         }
     }

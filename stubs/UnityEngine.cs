@@ -129,25 +129,4 @@ namespace UnityEngine
             Console.Error.WriteLine(message);
         }
     }
-
-    public static class Mathf
-    {
-        public static int FloorToInt(float f)
-        {
-            return (int)Math.Floor(f);
-        }
-    }
-
-    public static class Random
-    {
-        private static readonly System.Random generator = new System.Random();
-
-        /// <summary>
-        /// A whole number from minInclusive up to, but not including, maxExclusive.
-        /// </summary>
-        public static int Range(int minInclusive, int maxExclusive)
-        {
-            return generator.Next(minInclusive, maxExclusive);
-        }
-    }
 }

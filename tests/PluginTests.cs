@@ -110,6 +110,11 @@ namespace HSRCatExtraLIB.Tests
                 Assert.Contains(ownLines[shop.item.itemName], shop.itemInfo.displayText);
                 Assert.InRange(shop.price, 100, 149);
             }
+
+            // Another player's game sets the same prices.
+            Dictionary<string, int> prices = Items.shopItems.ToDictionary(shop => shop.item.itemName, shop => shop.price);
+            Start();
+            Assert.Equal(prices, Items.shopItems.ToDictionary(shop => shop.item.itemName, shop => shop.price));
         }
 
         [Fact]
