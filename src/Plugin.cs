@@ -227,9 +227,8 @@ namespace HSRCatExtraLIB
         {
             if(spawnPrefab != null)
             {
-                MeshRenderer[] array = spawnPrefab.GetComponentsInChildren<MeshRenderer>();
-                MeshRenderer[] array2 = array;
-                foreach(MeshRenderer meshRenderer in array2)
+                MeshRenderer[] meshRenderers = spawnPrefab.GetComponentsInChildren<MeshRenderer>();
+                foreach(MeshRenderer meshRenderer in meshRenderers)
                 {
                     // Reading .materials hands back per-renderer material instances, so the render
                     // queue change stays on this prefab's renderers and does not reach a material
