@@ -248,10 +248,10 @@ namespace HSRCatExtraLIB
         }
 
         /// <summary>
-        /// The value passed in is the configured rarity weight for the item, which is handed on to
+        /// The rarity passed in is the configured rarity weight for the item, which is handed on to
         /// scrap registration.
         /// </summary>
-        void RegisterCatCakes(Item item, int value)
+        void RegisterCatCakes(Item item, int rarity)
         {
             GameObject ModPrefab = item.spawnPrefab;
             // Runs before network registration so the prefab is registered with its render queues
@@ -264,10 +264,10 @@ namespace HSRCatExtraLIB
 
             // This one item only spawns on the two named level types, combined as flags; every
             // other item can spawn on all levels.
-            if (item.itemName == "Destiny Mochi") Items.RegisterScrap(item, value, LethalLib.Modules.Levels.LevelTypes.ArtificeLevel | LethalLib.Modules.Levels.LevelTypes.EmbrionLevel);
+            if (item.itemName == "Destiny Mochi") Items.RegisterScrap(item, rarity, LethalLib.Modules.Levels.LevelTypes.ArtificeLevel | LethalLib.Modules.Levels.LevelTypes.EmbrionLevel);
             else
             {
-                Items.RegisterScrap(item, value, LethalLib.Modules.Levels.LevelTypes.All);
+                Items.RegisterScrap(item, rarity, LethalLib.Modules.Levels.LevelTypes.All);
             }
         }
 
